@@ -1,6 +1,6 @@
 using UnityEngine;
 
-public class PlayerDoubleJumpState : PlayerState
+public class PlayerDoubleJumpState : PlayerJumpState
 {
     public PlayerDoubleJumpState(Player player, PlayerStateMachine stateMachine, string anyBoolName) : base(player, stateMachine, anyBoolName)
     {
@@ -15,18 +15,5 @@ public class PlayerDoubleJumpState : PlayerState
     public override void Exit()
     {
         base.Exit();
-    }
-    public override void Update()
-    {
-        base.Update();
-        // Hands over to falling once the jump peaks and the vertical speed turns negative.
-        if (player.rb.velocity.y < 0)
-        {
-            stateMachine.ChangeState(player.fallState);
-        }
-        else if (xInput != 0f)
-        {
-            player.SetVelocity(xInput * player.moveSpeed, player.rb.velocity.y);
-        }
     }
 }

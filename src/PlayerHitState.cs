@@ -1,0 +1,16 @@
+using UnityEngine;
+using UnityEngine.SceneManagement;
+
+public class PlayerHitState : PlayerState
+{
+    public PlayerHitState(Player player, PlayerStateMachine stateMachine, string anyBoolName) : base(player, stateMachine, anyBoolName)
+    {
+    }
+    public override void Enter()
+    {
+        base.Enter();
+        player.SetVelocity(0, 0);
+        // Restarts the level; the reloaded scene has a new player that is not hit.
+        SceneManager.LoadScene(SceneManager.GetActiveScene().buildIndex);
+    }
+}
