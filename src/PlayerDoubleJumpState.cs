@@ -10,7 +10,6 @@ public class PlayerDoubleJumpState : PlayerJumpState
         base.Enter();
         // Marks the air jump as used so the fall state cannot start another.
         player.jumpCont = 2;
-        player.SetVelocity(player.rb.velocity.x, player.jumpSpeed);
     }
     public override void Exit()
     {
