@@ -2,7 +2,7 @@ using UnityEngine;
 
 public class PlayerDoubleJumpState : PlayerJumpState
 {
-    public PlayerDoubleJumpState(Player player, PlayerStateMachine stateMachine, string anyBoolName) : base(player, stateMachine, anyBoolName)
+    public PlayerDoubleJumpState(Player player, PlayerStateMachine stateMachine, string animBoolName) : base(player, stateMachine, animBoolName)
     {
     }
     public override void Enter()

@@ -2,7 +2,7 @@ using UnityEngine;
 
 public class PlayerFallState : PlayerState
 {
-    public PlayerFallState(Player player, PlayerStateMachine stateMachine, string anyBoolName) : base(player, stateMachine, anyBoolName)
+    public PlayerFallState(Player player, PlayerStateMachine stateMachine, string animBoolName) : base(player, stateMachine, animBoolName)
     {
     }
 

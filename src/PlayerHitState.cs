@@ -3,7 +3,7 @@ using UnityEngine.SceneManagement;
 
 public class PlayerHitState : PlayerState
 {
-    public PlayerHitState(Player player, PlayerStateMachine stateMachine, string anyBoolName) : base(player, stateMachine, anyBoolName)
+    public PlayerHitState(Player player, PlayerStateMachine stateMachine, string animBoolName) : base(player, stateMachine, animBoolName)
     {
     }
     public override void Enter()

@@ -8,17 +8,17 @@ public class PlayerState
 {
     protected Player player;
     protected PlayerStateMachine stateMachine;
-    private string anyBoolName;
+    private string animBoolName;
     public float xInput;
-    public PlayerState(Player player, PlayerStateMachine stateMachine, string anyBoolName)
+    public PlayerState(Player player, PlayerStateMachine stateMachine, string animBoolName)
     {
         this.player = player;
         this.stateMachine = stateMachine;
-        this.anyBoolName = anyBoolName;
+        this.animBoolName = animBoolName;
     }
     public virtual void Enter()
     {
-        player.anim.SetBool(anyBoolName, true);
+        player.anim.SetBool(animBoolName, true);
     }
 
     // Update is called once per frame
@@ -43,6 +43,6 @@ public class PlayerState
 
     public virtual void Exit()
     {
-        player.anim.SetBool(anyBoolName, false);
+        player.anim.SetBool(animBoolName, false);
     }
 }

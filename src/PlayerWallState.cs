@@ -3,7 +3,7 @@ using UnityEngine;
 public class PlayerWallState : PlayerState
 {
     private float wallFacing;
-    public PlayerWallState(Player player, PlayerStateMachine stateMachine, string anyBoolName) : base(player, stateMachine, anyBoolName)
+    public PlayerWallState(Player player, PlayerStateMachine stateMachine, string animBoolName) : base(player, stateMachine, animBoolName)
     {
     }
     public override void Enter()
